@@ -75,9 +75,10 @@ namespace CsvWakeru.Services
                             for (long row = 0; row < preview.DataRowsByPart[part] && reader.ReadRecord(output); row++)
                             {
                                 dataRowCount++;
-                                if (reader.Position * 100 / length > percent)
+                                int current = (int)(reader.Position * 100 / length);
+                                if (current > percent)
                                 {
-                                    percent = (int)(reader.Position * 100 / length);
+                                    percent = current;
                                     progress.Report(percent);
                                 }
                             }
@@ -158,9 +159,10 @@ namespace CsvWakeru.Services
 
         private static IList<string> PartFilePaths(SplitOptions options, int partCount)
         {
+            string folder = OutputDirectoryOf(options);
             string name = Path.GetFileNameWithoutExtension(options.InputFilePath);
             return Enumerable.Range(1, partCount)
-                .Select(number => Path.Combine(OutputDirectoryOf(options), string.Format("{0}_{1:D3}.csv", name, number)))
+                .Select(number => Path.Combine(folder, string.Format("{0}_{1:D3}.csv", name, number)))
                 .ToList();
         }
     }
