@@ -6,6 +6,8 @@ namespace CsvWakeru.Services
     // 行はダブルクォートの外の LF（CRLF も）で終わる。UTF-8・Shift_JIS のマルチバイト文字に CR・LF・" は現れない。
     internal sealed class CsvRecordReader
     {
+        public static readonly byte[] Utf8Bom = { 0xEF, 0xBB, 0xBF };
+
         private readonly Stream _input;
         private readonly byte[] _buffer = new byte[81920];
         private int _offset;
@@ -68,8 +70,8 @@ namespace CsvWakeru.Services
             if (!_started)
             {
                 _started = true;
-                HasUtf8Bom = _count >= 3 && _buffer[0] == 0xEF && _buffer[1] == 0xBB && _buffer[2] == 0xBF;
-                _offset = HasUtf8Bom ? 3 : 0;
+                HasUtf8Bom = _count >= Utf8Bom.Length && _buffer[0] == Utf8Bom[0] && _buffer[1] == Utf8Bom[1] && _buffer[2] == Utf8Bom[2];
+                _offset = HasUtf8Bom ? Utf8Bom.Length : 0;
             }
 
             if (_count == 0 && _utf8Pending > 0)

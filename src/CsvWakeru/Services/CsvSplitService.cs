@@ -8,8 +8,6 @@ namespace CsvWakeru.Services
 {
     public class CsvSplitService
     {
-        private static readonly byte[] Utf8Bom = { 0xEF, 0xBB, 0xBF };
-
         public SplitPreview Preview(SplitOptions options)
         {
             CsvRecordReader reader;
@@ -64,7 +62,7 @@ namespace CsvWakeru.Services
                         {
                             if (reader.HasUtf8Bom)
                             {
-                                output.Write(Utf8Bom, 0, Utf8Bom.Length);
+                                output.Write(CsvRecordReader.Utf8Bom, 0, CsvRecordReader.Utf8Bom.Length);
                             }
 
                             if (HasHeader(options, part))
