@@ -52,5 +52,18 @@ namespace CsvWakeru.Tests
                 Assert.False(options.CopyHeaderToEveryFile);
             }
         }
+
+        [Fact]
+        public void DroppingIsRefusedOnlyWhileBusy()
+        {
+            using (MainForm form = new MainForm())
+            {
+                Call(form, "SetBusy", true, "分割中...");
+                Assert.False(form.AllowDrop);
+
+                Call(form, "SetBusy", false, null);
+                Assert.True(form.AllowDrop);
+            }
+        }
     }
 }

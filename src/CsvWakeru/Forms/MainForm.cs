@@ -243,7 +243,9 @@ namespace CsvWakeru.Forms
                 lblStatus.Text = string.Format("分割中... {0}%", value);
             });
 
-            SplitResult result = await Task.Run(() => new CsvSplitService().Split(BuildOptions(overwrite), _preview, progress));
+            SplitOptions options = BuildOptions(overwrite);
+            SplitPreview preview = _preview;
+            SplitResult result = await Task.Run(() => new CsvSplitService().Split(options, preview, progress));
             SetBusy(false, null);
 
             if (!result.Success)
@@ -288,6 +290,7 @@ namespace CsvWakeru.Forms
             cmbRows.Enabled = !busy;
             numCustomRows.Enabled = !busy && cmbRows.SelectedIndex == 3;
             chkCopyHeader.Enabled = !busy;
+            AllowDrop = !busy;
             progressBar.Style = busy ? ProgressBarStyle.Marquee : ProgressBarStyle.Blocks;
             if (busy)
             {
